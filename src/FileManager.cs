@@ -1,0 +1,423 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Directory = System.IO.Directory;
+
+/// <summary>
+/// Keeps two parallel lists: folders[i] is a section's full path and beginState[i] whether its .tex
+/// compiles on its own. Every add or remove must touch both at the same index.
+/// </summary>
+public class FileManager : MonoBehaviour
+{
+    private static string inc = "\\input{../Informe/Header.tex}";
+    private static string begin = "\\begin{document}";
+    private static string end = "\\end{document}";
+    List<string>folders = new List<string>();
+    List<bool>beginState = new List<bool>();
+    public string path = "";
+    
+    void Start()
+    {
+        
+    }
+    
+    public bool SetPath(string path_)
+    {
+        // A folder counts as a report root only if it has both the Informe and Ejercicio-N
+        // subfolders.
+        if (Directory.Exists(path_+"\\Informe") && Directory.Exists(path_+"\\Ejercicio-N"))
+        {
+            path = path_;
+            // Lists are cleared only on a valid path; on an invalid one the previous contents
+            // stay.
+            folders.Clear(); beginState.Clear();
+            return true;
+        }
+        return false;
+    }
+    /// <summary>
+    /// Appends without clearing, so it must run once right after SetPath or sections will be listed
+    /// twice.
+    /// </summary>
+    public void SearchFolders()
+    {
+        string[] folders_ = Directory.GetDirectories(path);
+        foreach (string folder in folders_)
+        {
+            if (CheckValidFolder(folder))
+            {
+                folders.Add(folder);
+                beginState.Add(CheckBeginDocState(folder));
+            }
+        }
+    }
+
+    private bool CheckBeginDocState(string name)
+    {
+        // The section file is named after its folder, e.g. path C:\R and folder C:\R\Ej1 give
+        // C:\R\Ej1\Ej1.tex.
+        StreamReader readingFile = File.OpenText(name + name.Substring(path.Length) + ".tex");
+        string buffer;
+
+        while ((buffer = readingFile.ReadLine()) != null)
+        { 
+            // Matches commented lines too, so a section whose preamble is commented out still
+            // reads as stand-alone here.
+            if (buffer.Contains("begin{document}"))
+            {
+                readingFile.Close();
+                return true;
+            }
+        }
+        readingFile.Close();
+        return false;
+    }
+    /// <summary>
+    /// Every subfolder except .idea, Informe and the template is treated as a section, with no
+    /// check that its .tex exists.
+    /// </summary>
+    private bool CheckValidFolder(string dummy)
+    {
+        string dummyF = path+"\\.idea";
+        string dummy_I = path+"\\Informe";
+        string dummy_E = path+"\\Ejercicio-N";
+        if (dummy == dummyF || dummy == dummy_I || dummy == dummy_E)
+        {
+            return false;
+        }
+        return true;
+    }
+
+    public bool SetBeginDocOn(string name_)
+    {
+        string currentFolder = path+"\\"+name_;
+        int index = folders.IndexOf(currentFolder);
+        if (index != -1 && beginState[index] == false)
+        {
+            string file = currentFolder + currentFolder.Substring(path.Length) + ".tex";
+            string tempFile = currentFolder + currentFolder.Substring(path.Length) + "temp.tex";
+            
+            using (StreamWriter writingFile = File.AppendText(tempFile))
+            using (StreamReader readingFile = File.OpenText(file))
+            {
+                string buffer;
+
+                // Rewrites the section line by line into a temp file, then swaps it in; AppendText
+                // means a leftover temp file from an earlier failure would get doubled content.
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    // Contains also matches the commented form, so writing the bare constant
+                    // uncomments it. The line after the header input and after begin{document} is
+                    // copied as is and never tested against the other markers.
+                    if (buffer.Contains(inc))
+                    {
+                        writingFile.WriteLine(inc);
+                        buffer = readingFile.ReadLine();
+                        writingFile.WriteLine(buffer);
+                    }
+                    else if (buffer.Contains(begin))
+                    {
+                        writingFile.WriteLine(begin);
+                        buffer = readingFile.ReadLine();
+                        writingFile.WriteLine(buffer);
+                    }else if (buffer.Contains(end))
+                    {
+                        writingFile.WriteLine(end);
+                    }
+                    else
+                    {
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            // Delete then Move: if the move fails, the original file is already gone.
+            File.Delete(file);
+            File.Move(tempFile, file);
+            beginState[index] = true;
+            
+            string file_I = path + "\\Informe\\Informe.tex";
+            string temp_I = path + "\\Informe\\tempI.tex"; 
+            using (StreamWriter writingFile = File.AppendText(temp_I))
+            using (StreamReader readingFile = File.OpenText(file_I))
+            {
+                string buffer;
+
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    // In the main report, the section's input line is commented out while it
+                    // compiles on its own, so it is not pulled in twice.
+                    if (buffer.Contains(name_+"/"+name_+".tex}"))
+                    {
+                        writingFile.WriteLine("%\\input{../"+name_+"/"+name_+".tex}");
+                    }
+                    else
+                    {
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            File.Delete(file_I);
+            File.Move(temp_I, file_I);
+            
+            return true;
+        }
+
+        return false;
+    }
+
+    public bool SetBeginDocOff(string name_)
+    {
+        string currentFolder = path+"\\"+name_;
+        int index = folders.IndexOf(currentFolder);
+        if (index != -1 && beginState[index])
+        {
+            // Reverse of SetBeginDocOn: the preamble and document markers get a leading % so the
+            // file can be input into Informe.tex.
+            string file = currentFolder + currentFolder.Substring(path.Length) + ".tex";
+            string tempFile = currentFolder + currentFolder.Substring(path.Length) + "temp.tex";
+            
+            using (StreamWriter writingFile = File.AppendText(tempFile))
+            using (StreamReader readingFile = File.OpenText(file))
+            {
+                string buffer;
+
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    if (buffer.Contains(inc))
+                    {
+                        writingFile.WriteLine("%"+inc);
+                        buffer = readingFile.ReadLine();
+                        writingFile.WriteLine(buffer);
+                    }
+                    else if (buffer.Contains(begin))
+                    {
+                        writingFile.WriteLine("%" + begin);
+                        buffer = readingFile.ReadLine();
+                        writingFile.WriteLine(buffer);
+                    }else if (buffer.Contains(end))
+                    {
+                        writingFile.WriteLine("%"+ end);
+                    }
+                    else
+                    {
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            File.Delete(file);
+            File.Move(tempFile, file);
+            beginState[index] = false;
+            
+            string file_I = path + "\\Informe\\Informe.tex";
+            string temp_I = path + "\\Informe\\tempI.tex"; 
+            using (StreamWriter writingFile = File.AppendText(temp_I))
+            using (StreamReader readingFile = File.OpenText(file_I))
+            {
+                string buffer;
+
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    // Any line naming the section file is rewritten as a plain input, which
+                    // uncomments it.
+                    if (buffer.Contains(name_+"/"+name_+".tex"))
+                    {
+                        writingFile.WriteLine("\\input{../"+name_+"/"+name_+".tex}");
+                    }
+                    else
+                    {
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            File.Delete(file_I);
+            File.Move(temp_I, file_I);
+            
+            return true;
+        }
+
+        return false;
+    }
+
+    public bool CreateNewSection(string name)
+    {
+        if (!Directory.Exists(path + "\\" + name))
+        {
+            Directory.CreateDirectory(path + "\\" + name);
+            // The image folder is named Imagenes plus the section name, matching the template's
+            // ImagenesEjercicioN layout.
+            Directory.CreateDirectory(path + "\\" + name + "\\Imagenes"+name);
+
+            string source1 = path + "\\Ejercicio-N\\Ejercicio-N.tex";
+            string source2 = path + "\\Ejercicio-N\\ImagenesEjercicioN\\pend.jpg";
+            
+            string bifurcacion1 = path + "\\" + name + "\\" + name + ".tex";
+            string bifurcacion2 = path + "\\" + name + "\\Imagenes" + name + "\\pend.jpg";
+            File.Copy(source1, bifurcacion1);
+            File.Copy(source2, bifurcacion2);
+            
+            folders.Add(path + "\\" + name);
+            // The template copy is taken to compile on its own, so its state starts true without
+            // reading the file.
+            beginState.Add(true);
+
+
+            string file_Header = path + "\\Informe\\Header.tex";
+            string temp_Header = path + "\\Informe\\temp.tex";
+            using (StreamWriter writingFile = File.AppendText(temp_Header))
+            using (StreamReader readingFile = File.OpenText(file_Header))
+            {
+                string buffer;
+
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    if (buffer.Contains("graphicspath"))
+                    {
+                        // Assumes the graphicspath line ends with its closing brace. The last
+                        // character is dropped and a new group plus that brace is appended, e.g.
+                        // \graphicspath{{a/}} becomes \graphicspath{{a/}{../S/}}.
+                        writingFile.WriteLine(buffer.Substring(0, buffer.Length-1)+"{../"+name+"/}}");
+                    }
+                    else
+                    {
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            File.Delete(file_Header);
+            File.Move(temp_Header, file_Header);
+            
+            //Changing Informe.tex
+            string file_I = path + "\\Informe\\Informe.tex";
+            // Shares temp.tex with the header rewrite; this only works because the header temp
+            // file was moved away first.
+            string temp_I = path + "\\Informe\\temp.tex"; 
+            using (StreamWriter writingFile = File.AppendText(temp_I))
+            using (StreamReader readingFile = File.OpenText(file_I))
+            {
+                string buffer;
+
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    // Only an exact end{document} line triggers insertion; the new section goes in
+                    // commented, since it starts stand-alone.
+                    if(buffer!=end)
+                        writingFile.WriteLine(buffer);
+                    else
+                    {
+                        writingFile.WriteLine("%\\input{../"+name+"/"+name+".tex}");
+                        writingFile.WriteLine("");
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            File.Delete(file_I);
+            File.Move(temp_I, file_I);
+            
+            
+            return true;
+        }
+        return false;
+
+    }
+    public bool DeleteSection(string name)
+    {
+        if (Directory.Exists(path + "\\" + name))
+        {
+            // If the folder exists on disk but is not in the list, IndexOf returns -1 and
+            // RemoveRange throws before anything is deleted.
+            int index = folders.IndexOf(path + "\\" + name);
+            folders.RemoveRange(index,1);
+            beginState.RemoveRange(index,1);
+            Directory.Delete(path+"\\"+name, true);
+
+            string file_Header = path + "\\Informe\\Header.tex";
+            string temp_Header = path + "\\Informe\\temp.tex";
+            
+            using (StreamWriter writingFile = File.AppendText(temp_Header))
+            using (StreamReader readingFile = File.OpenText(file_Header))
+            {
+                string buffer;
+                string[] delim = new[] { "{../"+name+"/}" };
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    if (buffer.Contains("graphicspath"))
+                    {
+                        // Splitting on the section's group and joining the pieces removes every
+                        // occurrence of that group from the line.
+                        string[] middle = buffer.Split(delim, System.StringSplitOptions.None);
+                        string begin_ = "";
+                        foreach (string l in middle)
+                        {
+                            begin_ += l;
+                        }
+                        writingFile.WriteLine(begin_);
+                    }
+                    else
+                    {
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            File.Delete(file_Header);
+            File.Move(temp_Header, file_Header);
+            
+            
+            string file_I = path + "\\Informe\\Informe.tex";
+            string temp_I = path + "\\Informe\\temp.tex"; 
+            using (StreamWriter writingFile = File.AppendText(temp_I))
+            using (StreamReader readingFile = File.OpenText(file_I))
+            {
+                string buffer;
+
+                while ((buffer = readingFile.ReadLine()) != null)
+                {
+                    // Matches both plain and commented input lines. The line after a match is also
+                    // skipped; this assumes it is the blank line CreateNewSection writes after
+                    // each input.
+                    if (buffer.Contains("\\input{../"+name+"/"+name+".tex}"))
+                    {
+                        buffer = readingFile.ReadLine();
+                    }
+                    else
+                    {
+                        writingFile.WriteLine(buffer);
+                    }
+                    
+                }
+            }
+            File.Delete(file_I);
+            File.Move(temp_I, file_I);
+            
+            return true;
+        }
+
+        return false;
+    }
+
+    public string[] GetFolders()
+    {
+        return folders.ToArray();
+    }
+
+    public bool CheckExistance(string name_)
+    {
+        string current = path + "\\" + name_;
+        if (folders.IndexOf(current) == -1) return false;
+        
+        return true;
+    }
+
+    public bool GetFolderState(string name)
+    {
+        int index = folders.IndexOf(path + "\\" + name);
+        // An unknown name reads as attached (false) rather than failing.
+        return (index != -1 && beginState[index]);
+    }
+}
