@@ -12,6 +12,7 @@ public class FileManager : MonoBehaviour
     private static string inc = "\\input{../Informe/Header.tex}";
     private static string begin = "\\begin{document}";
     private static string end = "\\end{document}";
+    private static string sep = Path.DirectorySeparatorChar.ToString();
     List<string>folders = new List<string>();
     List<bool>beginState = new List<bool>();
     public string path = "";
@@ -25,7 +26,7 @@ public class FileManager : MonoBehaviour
     {
         // A folder counts as a report root only if it has both the Informe and Ejercicio-N
         // subfolders.
-        if (Directory.Exists(path_+"\\Informe") && Directory.Exists(path_+"\\Ejercicio-N"))
+        if (Directory.Exists(path_+sep+"Informe") && Directory.Exists(path_+sep+"Ejercicio-N"))
         {
             path = path_;
             // Lists are cleared only on a valid path; on an invalid one the previous contents
@@ -78,9 +79,9 @@ public class FileManager : MonoBehaviour
     /// </summary>
     private bool CheckValidFolder(string dummy)
     {
-        string dummyF = path+"\\.idea";
-        string dummy_I = path+"\\Informe";
-        string dummy_E = path+"\\Ejercicio-N";
+        string dummyF = path+sep+".idea";
+        string dummy_I = path+sep+"Informe";
+        string dummy_E = path+sep+"Ejercicio-N";
         if (dummy == dummyF || dummy == dummy_I || dummy == dummy_E)
         {
             return false;
@@ -90,7 +91,7 @@ public class FileManager : MonoBehaviour
 
     public bool SetBeginDocOn(string name_)
     {
-        string currentFolder = path+"\\"+name_;
+        string currentFolder = path+sep+name_;
         int index = folders.IndexOf(currentFolder);
         if (index != -1 && beginState[index] == false)
         {
@@ -136,8 +137,8 @@ public class FileManager : MonoBehaviour
             File.Move(tempFile, file);
             beginState[index] = true;
             
-            string file_I = path + "\\Informe\\Informe.tex";
-            string temp_I = path + "\\Informe\\tempI.tex"; 
+            string file_I = path + sep + "Informe" + sep + "Informe.tex";
+            string temp_I = path + sep + "Informe" + sep + "tempI.tex"; 
             using (StreamWriter writingFile = File.AppendText(temp_I))
             using (StreamReader readingFile = File.OpenText(file_I))
             {
@@ -169,7 +170,7 @@ public class FileManager : MonoBehaviour
 
     public bool SetBeginDocOff(string name_)
     {
-        string currentFolder = path+"\\"+name_;
+        string currentFolder = path+sep+name_;
         int index = folders.IndexOf(currentFolder);
         if (index != -1 && beginState[index])
         {
@@ -211,8 +212,8 @@ public class FileManager : MonoBehaviour
             File.Move(tempFile, file);
             beginState[index] = false;
             
-            string file_I = path + "\\Informe\\Informe.tex";
-            string temp_I = path + "\\Informe\\tempI.tex"; 
+            string file_I = path + sep + "Informe" + sep + "Informe.tex";
+            string temp_I = path + sep + "Informe" + sep + "tempI.tex"; 
             using (StreamWriter writingFile = File.AppendText(temp_I))
             using (StreamReader readingFile = File.OpenText(file_I))
             {
@@ -244,29 +245,29 @@ public class FileManager : MonoBehaviour
 
     public bool CreateNewSection(string name)
     {
-        if (!Directory.Exists(path + "\\" + name))
+        if (!Directory.Exists(path + sep + name))
         {
-            Directory.CreateDirectory(path + "\\" + name);
+            Directory.CreateDirectory(path + sep + name);
             // The image folder is named Imagenes plus the section name, matching the template's
             // ImagenesEjercicioN layout.
-            Directory.CreateDirectory(path + "\\" + name + "\\Imagenes"+name);
+            Directory.CreateDirectory(path + sep + name + sep + "Imagenes"+name);
 
-            string source1 = path + "\\Ejercicio-N\\Ejercicio-N.tex";
-            string source2 = path + "\\Ejercicio-N\\ImagenesEjercicioN\\pend.jpg";
+            string source1 = path + sep + "Ejercicio-N" + sep + "Ejercicio-N.tex";
+            string source2 = path + sep + "Ejercicio-N" + sep + "ImagenesEjercicioN" + sep + "pend.jpg";
             
-            string bifurcacion1 = path + "\\" + name + "\\" + name + ".tex";
-            string bifurcacion2 = path + "\\" + name + "\\Imagenes" + name + "\\pend.jpg";
+            string bifurcacion1 = path + sep + name + sep + name + ".tex";
+            string bifurcacion2 = path + sep + name + sep + "Imagenes" + name + sep + "pend.jpg";
             File.Copy(source1, bifurcacion1);
             File.Copy(source2, bifurcacion2);
             
-            folders.Add(path + "\\" + name);
+            folders.Add(path + sep + name);
             // The template copy is taken to compile on its own, so its state starts true without
             // reading the file.
             beginState.Add(true);
 
 
-            string file_Header = path + "\\Informe\\Header.tex";
-            string temp_Header = path + "\\Informe\\temp.tex";
+            string file_Header = path + sep + "Informe" + sep + "Header.tex";
+            string temp_Header = path + sep + "Informe" + sep + "temp.tex";
             using (StreamWriter writingFile = File.AppendText(temp_Header))
             using (StreamReader readingFile = File.OpenText(file_Header))
             {
@@ -292,10 +293,10 @@ public class FileManager : MonoBehaviour
             File.Move(temp_Header, file_Header);
             
             //Changing Informe.tex
-            string file_I = path + "\\Informe\\Informe.tex";
+            string file_I = path + sep + "Informe" + sep + "Informe.tex";
             // Shares temp.tex with the header rewrite; this only works because the header temp
             // file was moved away first.
-            string temp_I = path + "\\Informe\\temp.tex"; 
+            string temp_I = path + sep + "Informe" + sep + "temp.tex"; 
             using (StreamWriter writingFile = File.AppendText(temp_I))
             using (StreamReader readingFile = File.OpenText(file_I))
             {
@@ -327,17 +328,17 @@ public class FileManager : MonoBehaviour
     }
     public bool DeleteSection(string name)
     {
-        if (Directory.Exists(path + "\\" + name))
+        if (Directory.Exists(path + sep + name))
         {
             // If the folder exists on disk but is not in the list, IndexOf returns -1 and
             // RemoveRange throws before anything is deleted.
-            int index = folders.IndexOf(path + "\\" + name);
+            int index = folders.IndexOf(path + sep + name);
             folders.RemoveRange(index,1);
             beginState.RemoveRange(index,1);
-            Directory.Delete(path+"\\"+name, true);
+            Directory.Delete(path+sep+name, true);
 
-            string file_Header = path + "\\Informe\\Header.tex";
-            string temp_Header = path + "\\Informe\\temp.tex";
+            string file_Header = path + sep + "Informe" + sep + "Header.tex";
+            string temp_Header = path + sep + "Informe" + sep + "temp.tex";
             
             using (StreamWriter writingFile = File.AppendText(temp_Header))
             using (StreamReader readingFile = File.OpenText(file_Header))
@@ -369,8 +370,8 @@ public class FileManager : MonoBehaviour
             File.Move(temp_Header, file_Header);
             
             
-            string file_I = path + "\\Informe\\Informe.tex";
-            string temp_I = path + "\\Informe\\temp.tex"; 
+            string file_I = path + sep + "Informe" + sep + "Informe.tex";
+            string temp_I = path + sep + "Informe" + sep + "temp.tex"; 
             using (StreamWriter writingFile = File.AppendText(temp_I))
             using (StreamReader readingFile = File.OpenText(file_I))
             {
@@ -408,7 +409,7 @@ public class FileManager : MonoBehaviour
 
     public bool CheckExistance(string name_)
     {
-        string current = path + "\\" + name_;
+        string current = path + sep + name_;
         if (folders.IndexOf(current) == -1) return false;
         
         return true;
@@ -416,7 +417,7 @@ public class FileManager : MonoBehaviour
 
     public bool GetFolderState(string name)
     {
-        int index = folders.IndexOf(path + "\\" + name);
+        int index = folders.IndexOf(path + sep + name);
         // An unknown name reads as attached (false) rather than failing.
         return (index != -1 && beginState[index]);
     }
