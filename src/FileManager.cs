@@ -62,9 +62,8 @@ public class FileManager : MonoBehaviour
 
         while ((buffer = readingFile.ReadLine()) != null)
         { 
-            // Matches commented lines too, so a section whose preamble is commented out still
-            // reads as stand-alone here.
-            if (buffer.Contains("begin{document}"))
+            // Only an uncommented begin{document} line means the section compiles on its own.
+            if (buffer.TrimStart().StartsWith(begin))
             {
                 readingFile.Close();
                 return true;
