@@ -75,11 +75,12 @@ public class GameManager : MonoBehaviour
     {
         
         // Empty names, names without a loaded root and names already listed are ignored. The
-        // folders array is not refreshed here, so the All buttons skip sections created afterward.
+        // folders array is refreshed, so the All buttons take the new section too.
         if (Field.text != "" && validFolder && !fm.CheckExistance(Field.text))
         {
             //Lo que está escrito es creado dentro del directorio de padres
             fm.CreateNewSection(Field.text);
+            folders = fm.GetFolders();
             FolderAdded(Field.text);
             Field.text = "";
         }
