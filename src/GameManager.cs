@@ -114,9 +114,10 @@ public class GameManager : MonoBehaviour
         var selectedName = f;
         buttonNew.GetComponent<Button>().onClick.AddListener(() => ShowData(selectedName));
             
-        // Looks the label up by scene path, so the prefab must have a child named Text (TMP) and
-        // the container must be Canvas/Search Panel/Panel.
-        TextMeshProUGUI textArea = GameObject.Find("Canvas/Search Panel/Panel/"+f+"/Text (TMP)")
+        // Looks the label up under the button just made, not by scene path, where an old button of
+        // the same name still waiting for its Destroy would be found first. The prefab must have a
+        // child named Text (TMP).
+        TextMeshProUGUI textArea = buttonNew.transform.Find("Text (TMP)")
             .GetComponent<TextMeshProUGUI>();
         
         textArea.text = f;
