@@ -109,7 +109,7 @@ public static class Program
         }
     }
 
-    static string Text(string path)
+    public static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
     }

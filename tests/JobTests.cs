@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -35,11 +34,6 @@ public class JobTests : IDisposable
         Program.Do("click Open");
     }
 
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
-    }
-
     string Tex(string file)
     {
         return File.ReadAllText(Path.Combine(root, file));
@@ -58,7 +52,7 @@ public class JobTests : IDisposable
         for (int open = 0; open < 2; open++)
         {
             Open(root);
-            Assert.Equal("Current folder: " + root, Text("Canvas/Path"));
+            Assert.Equal("Current folder: " + root, Program.Text("Canvas/Path"));
             Assert.Contains("\nSection button Ejercicio-1: Ejercicio-1\n", Program.Screen());
             Assert.Contains("\nSection button Ejercicio-2: Ejercicio-2\n", Program.Screen());
             Assert.Equal(2, Program.Screen().Split("Section button").Length - 1);
@@ -70,7 +64,7 @@ public class JobTests : IDisposable
     {
         Open(root);
         Open(Path.Combine(root, "Informe"));
-        Assert.Equal("No valid path loaded", Text("Canvas/Path"));
+        Assert.Equal("No valid path loaded", Program.Text("Canvas/Path"));
         Assert.DoesNotContain("Section button", Program.Screen());
         Open(root);
         string screen = Program.Screen();
@@ -83,12 +77,12 @@ public class JobTests : IDisposable
     {
         Open(root);
         Program.Do("click Ejercicio-2");
-        Assert.Equal("Ejercicio-2", Text("Canvas/Data/Selected"));
-        Assert.Equal("Stand alone mode.", Text("Canvas/Data/State"));
+        Assert.Equal("Ejercicio-2", Program.Text("Canvas/Data/Selected"));
+        Assert.Equal("Stand alone mode.", Program.Text("Canvas/Data/State"));
         Program.Do("click Ejercicio-1");
-        Assert.Equal("Attached to Inform.", Text("Canvas/Data/State"));
+        Assert.Equal("Attached to Inform.", Program.Text("Canvas/Data/State"));
         Program.Do("click Switch");
-        Assert.Equal("Stand alone mode.", Text("Canvas/Data/State"));
+        Assert.Equal("Stand alone mode.", Program.Text("Canvas/Data/State"));
         AssertMode("Ejercicio-1", true);
     }
 
@@ -125,7 +119,7 @@ public class JobTests : IDisposable
         Assert.Contains("\\graphicspath{{../Ejercicio-1/}}\n", Tex("Informe/Header.tex"));
         Assert.EndsWith("\\input{../Ejercicio-1/Ejercicio-1.tex}\n\n\\end{document}\n", Tex("Informe/Informe.tex"));
         Assert.DoesNotContain("Ejercicio-2", Program.Screen());
-        Assert.Equal("No section selected", Text("Canvas/Data/Selected"));
+        Assert.Equal("No section selected", Program.Text("Canvas/Data/Selected"));
     }
 
     [Fact]
@@ -135,12 +129,12 @@ public class JobTests : IDisposable
         Open(root);
         Program.Do("click Ejercicio-2");
         Program.Do("click Switch");
-        Assert.Equal("Attached to Inform.", Text("Canvas/Data/State"));
+        Assert.Equal("Attached to Inform.", Program.Text("Canvas/Data/State"));
         Assert.StartsWith("%\\input{../Informe/Header.tex}\n\n%\\begin{document}\n", Tex("Ejercicio-2/Ejercicio-2.tex"));
         Assert.EndsWith("\n%\\end{document}\n", Tex("Ejercicio-2/Ejercicio-2.tex"));
         AssertMode("Ejercicio-2", false);
         Program.Do("click Switch");
-        Assert.Equal("Stand alone mode.", Text("Canvas/Data/State"));
+        Assert.Equal("Stand alone mode.", Program.Text("Canvas/Data/State"));
         Assert.Equal(section, Tex("Ejercicio-2/Ejercicio-2.tex"));
         AssertMode("Ejercicio-2", true);
     }
@@ -153,7 +147,7 @@ public class JobTests : IDisposable
         Program.Do("click New");
         Program.Do("click Ejercicio-3");
         Program.Do("click Attach all");
-        Assert.Equal("Attached to Inform.", Text("Canvas/Data/State"));
+        Assert.Equal("Attached to Inform.", Program.Text("Canvas/Data/State"));
         AssertMode("Ejercicio-1", false);
         AssertMode("Ejercicio-2", false);
         AssertMode("Ejercicio-3", false);
@@ -165,7 +159,7 @@ public class JobTests : IDisposable
         Open(root);
         Program.Do("click Ejercicio-1");
         Program.Do("click Stand alone all");
-        Assert.Equal("Stand alone mode.", Text("Canvas/Data/State"));
+        Assert.Equal("Stand alone mode.", Program.Text("Canvas/Data/State"));
         AssertMode("Ejercicio-1", true);
         AssertMode("Ejercicio-2", true);
     }
