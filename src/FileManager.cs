@@ -73,15 +73,16 @@ public class FileManager : MonoBehaviour
         return false;
     }
     /// <summary>
-    /// Every subfolder except .idea, Informe and the template is treated as a section, with no
-    /// check that its .tex exists.
+    /// Every subfolder except .idea, Informe and the template is treated as a section, if it holds
+    /// its NAME.tex.
     /// </summary>
     private bool CheckValidFolder(string dummy)
     {
         string dummyF = path+sep+".idea";
         string dummy_I = path+sep+"Informe";
         string dummy_E = path+sep+"Ejercicio-N";
-        if (dummy == dummyF || dummy == dummy_I || dummy == dummy_E)
+        if (dummy == dummyF || dummy == dummy_I || dummy == dummy_E
+            || !File.Exists(dummy + dummy.Substring(path.Length) + ".tex"))
         {
             return false;
         }
@@ -107,13 +108,13 @@ public class FileManager : MonoBehaviour
                 while ((buffer = readingFile.ReadLine()) != null)
                 {
                     // Contains also matches the commented form, so writing the bare constant
-                    // uncomments it. The line after the header input and after begin{document} is
-                    // copied as is and never tested against the other markers.
+                    // uncomments it. The line after the header input is tested only against
+                    // begin{document}; the line after begin{document} is copied as is.
                     if (buffer.Contains(inc))
                     {
                         writingFile.WriteLine(inc);
                         buffer = readingFile.ReadLine();
-                        writingFile.WriteLine(buffer);
+                        writingFile.WriteLine(buffer != null && buffer.Contains(begin) ? begin : buffer);
                     }
                     else if (buffer.Contains(begin))
                     {
@@ -189,7 +190,7 @@ public class FileManager : MonoBehaviour
                     {
                         writingFile.WriteLine("%"+inc);
                         buffer = readingFile.ReadLine();
-                        writingFile.WriteLine(buffer);
+                        writingFile.WriteLine(buffer != null && buffer.Contains(begin) ? "%" + begin : buffer);
                     }
                     else if (buffer.Contains(begin))
                     {

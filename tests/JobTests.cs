@@ -49,6 +49,7 @@ public class JobTests : IDisposable
     [Fact]
     public void OpenRootListsEachSectionLabelledAlsoWhenOpenedAgain()
     {
+        Directory.CreateDirectory(Path.Combine(root, "notas"));
         for (int open = 0; open < 2; open++)
         {
             Open(root);
@@ -137,6 +138,14 @@ public class JobTests : IDisposable
         Assert.Equal("Stand alone mode.", Program.Text("Canvas/Data/State"));
         Assert.Equal(section, Tex("Ejercicio-2/Ejercicio-2.tex"));
         AssertMode("Ejercicio-2", true);
+        // begin{document} right after the header line, with no blank line between.
+        File.WriteAllText(Path.Combine(root, "Ejercicio-1/Ejercicio-1.tex"),
+            Tex("Ejercicio-1/Ejercicio-1.tex").Replace("Header.tex}\n\n", "Header.tex}\n"));
+        Program.Do("click Ejercicio-1");
+        Program.Do("click Switch");
+        Assert.StartsWith("\\input{../Informe/Header.tex}\n\\begin{document}\n", Tex("Ejercicio-1/Ejercicio-1.tex"));
+        Program.Do("click Switch");
+        Assert.StartsWith("%\\input{../Informe/Header.tex}\n%\\begin{document}\n", Tex("Ejercicio-1/Ejercicio-1.tex"));
     }
 
     [Fact]
