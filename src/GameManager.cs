@@ -74,14 +74,17 @@ public class GameManager : MonoBehaviour
     public void CopyText()
     {
         
-        // Empty names, names without a loaded root and names already listed are ignored. The
-        // folders array is refreshed, so the All buttons take the new section too.
+        // Empty names, names without a loaded root, names already listed and names of folders
+        // already on disk are ignored. The folders array is refreshed, so the All buttons take the
+        // new section too.
         if (Field.text != "" && validFolder && !fm.CheckExistance(Field.text))
         {
             //Lo que está escrito es creado dentro del directorio de padres
-            fm.CreateNewSection(Field.text);
-            folders = fm.GetFolders();
-            FolderAdded(Field.text);
+            if (fm.CreateNewSection(Field.text))
+            {
+                folders = fm.GetFolders();
+                FolderAdded(Field.text);
+            }
             Field.text = "";
         }
     }

@@ -104,6 +104,8 @@ public class JobTests : IDisposable
         Program.Do("click New");
         Program.Do("type Ejercicio-1");
         Program.Do("click New");
+        Program.Do("type Informe");
+        Program.Do("click New");
         Assert.Equal(informe, Tex("Informe/Informe.tex"));
         Assert.Equal(3, Program.Screen().Split("Section button").Length - 1);
     }
