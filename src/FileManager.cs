@@ -76,13 +76,13 @@ public class FileManager : MonoBehaviour
     /// Every subfolder except .idea, Informe and the template is treated as a section, if it holds
     /// its NAME.tex.
     /// </summary>
-    private bool CheckValidFolder(string dummy)
+    private bool CheckValidFolder(string folder)
     {
-        string dummyF = path+sep+".idea";
-        string dummy_I = path+sep+"Informe";
-        string dummy_E = path+sep+"Ejercicio-N";
-        if (dummy == dummyF || dummy == dummy_I || dummy == dummy_E
-            || !File.Exists(dummy + dummy.Substring(path.Length) + ".tex"))
+        string ideaFolder = path+sep+".idea";
+        string informeFolder = path+sep+"Informe";
+        string templateFolder = path+sep+"Ejercicio-N";
+        if (folder == ideaFolder || folder == informeFolder || folder == templateFolder
+            || !File.Exists(folder + folder.Substring(path.Length) + ".tex"))
         {
             return false;
         }
@@ -351,13 +351,13 @@ public class FileManager : MonoBehaviour
                     {
                         // Splitting on the section's group and joining the pieces removes every
                         // occurrence of that group from the line.
-                        string[] middle = buffer.Split(delim, System.StringSplitOptions.None);
-                        string begin_ = "";
-                        foreach (string l in middle)
+                        string[] pieces = buffer.Split(delim, System.StringSplitOptions.None);
+                        string joined = "";
+                        foreach (string piece in pieces)
                         {
-                            begin_ += l;
+                            joined += piece;
                         }
-                        writingFile.WriteLine(begin_);
+                        writingFile.WriteLine(joined);
                     }
                     else
                     {
