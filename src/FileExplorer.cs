@@ -35,7 +35,7 @@ public class FileExplorer : MonoBehaviour
             // The flag stays set until GameManager accepts the path, so an invalid pick is
             // re-checked every frame.
             isNewPath = true;
-            FileBrowser.AddQuickLink("Users", (FileBrowser.Result[0]), null);
+            FileBrowser.AddQuickLink("Users", FileBrowser.Result[0], null);
         }
     }
     public bool IsPathChange()

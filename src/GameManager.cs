@@ -100,7 +100,7 @@ public class GameManager : MonoBehaviour
             
             // The button is found by its GameObject name, which FolderAdded sets to the section
             // name; a name containing / would break this path.
-            Object.Destroy(GameObject.Find("Canvas/Search Panel/Panel/"+selected).gameObject);
+            Object.Destroy(GameObject.Find("Canvas/Search Panel/Panel/"+selected));
             selected = "";
         }
     }
@@ -113,9 +113,7 @@ public class GameManager : MonoBehaviour
 
         buttonNew.transform.SetParent(folderContainer, false);
         buttonNew.name = f;
-        // The name is copied into a local so each listener keeps its own value.
-        var selectedName = f;
-        buttonNew.GetComponent<Button>().onClick.AddListener(() => ShowData(selectedName));
+        buttonNew.GetComponent<Button>().onClick.AddListener(() => ShowData(f));
             
         // Looks the label up under the button just made, not by scene path, where an old button of
         // the same name still waiting for its Destroy would be found first. The prefab must have a

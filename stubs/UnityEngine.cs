@@ -47,8 +47,6 @@ namespace UnityEngine
             transform.SetParent(null, true);
         }
 
-        public GameObject gameObject => this;
-
         internal T Add<T>(T component) where T : Component
         {
             component.gameObject = this;
